@@ -165,7 +165,7 @@ namespace brameTro
                 Microsoft.Reporting.WinForms.ReportParameter cRD = new Microsoft.Reporting.WinForms.ReportParameter();
                 cRD.Name = "ReportDB";
                 cRD.Values.Add(cDBNAME);
-                Microsoft.Reporting.WinForms.ReportParameter rp1 = new Microsoft.Reporting.WinForms.ReportParameter(cFIELD1, cVALUE1);
+                Microsoft.Reporting.WinForms.ReportParameter rp1 = new Microsoft.Reporting.WinForms.ReportParameter();
                 Microsoft.Reporting.WinForms.ReportParameter rp2 = new Microsoft.Reporting.WinForms.ReportParameter();
                 Microsoft.Reporting.WinForms.ReportParameter rp3 = new Microsoft.Reporting.WinForms.ReportParameter();
                 Microsoft.Reporting.WinForms.ReportParameter rp4 = new Microsoft.Reporting.WinForms.ReportParameter();

@@ -19,14 +19,6 @@ namespace Microsoft.Reporting.WinForms
 
     public class ReportParameter
     {
-        public ReportParameter() { }
-
-        public ReportParameter(string name, string value)
-        {
-            Name = name;
-            Values.Add(value);
-        }
-
         public string Name { get; set; }
         public StringCollection Values { get; } = new StringCollection();
     }
