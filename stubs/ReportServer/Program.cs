@@ -36,7 +36,7 @@ namespace ReportServer
             for (int i = 1; i < parts.Length && path.Length > 0; i++)
             {
                 int equals = parts[i].IndexOf('=');
-                if (equals > 0 && !parts[i].StartsWith("rs:"))
+                if (equals >= 0 && !parts[i].StartsWith("rs:"))
                     text.Append("\r\n" + Uri.UnescapeDataString(parts[i].Substring(0, equals)) + "=" + Uri.UnescapeDataString(parts[i].Substring(equals + 1)));
             }
             byte[] body = Encoding.UTF8.GetBytes(text.ToString());
