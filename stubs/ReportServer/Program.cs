@@ -18,13 +18,12 @@ namespace ReportServer
         }
 
         /// <summary>Listens on the prefix (an address ending in /) and answers on a background thread.</summary>
-        public static HttpListener Start(string prefix)
+        public static void Start(string prefix)
         {
             var listener = new HttpListener();
             listener.Prefixes.Add(prefix);
             listener.Start();
             new Thread(() => { while (listener.IsListening) Answer(listener.GetContext()); }) { IsBackground = true }.Start();
-            return listener;
         }
 
         static void Answer(HttpListenerContext context)
