@@ -44,10 +44,10 @@ namespace Microsoft.Reporting.WinForms
 
         internal string Render()
         {
-            var url = new StringBuilder(ReportServerUrl + "?" + Uri.EscapeDataString(ReportPath ?? "") + "&rs:Command=Render&rs:Format=CSV");
+            var url = new StringBuilder(ReportServerUrl + "?" + Uri.EscapeDataString(ReportPath) + "&rs:Command=Render&rs:Format=CSV");
             foreach (ReportParameter p in parameters)
                 foreach (string value in p.Values)
-                    url.Append("&" + Uri.EscapeDataString(p.Name) + "=" + Uri.EscapeDataString(value ?? ""));
+                    url.Append("&" + Uri.EscapeDataString(p.Name) + "=" + Uri.EscapeDataString(value));
             using (var client = new WebClient { Credentials = ReportServerCredentials.NetworkCredentials, Encoding = Encoding.UTF8 })
                 return client.DownloadString(url.ToString());
         }

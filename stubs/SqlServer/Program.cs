@@ -72,9 +72,9 @@ namespace SqlServer
         {
             var message = new MemoryStream();
             var header = new byte[8];
+            type = 0;
             do
             {
-                type = 0;
                 if (!Fill(stream, header))
                     return null;
                 type = header[0];
