@@ -137,6 +137,7 @@ namespace brameTro
                 finally
                 {
                     reader.Close();
+                    spdconnection1.Close();
                 }
 
 
@@ -305,6 +306,7 @@ namespace brameTro
                 SqlDataAdapter adapter = new SqlDataAdapter(cSQL, spdconnection);
                 DataTable dt = new DataTable();
                 adapter.Fill(dt);
+                spdconnection.Close();
                 // Only each report's name is kept, so Preview rebuilds the path as /CountyReports/
                 // plus that name.
                 for (int i = 0; i < dt.Rows.Count; i++)
