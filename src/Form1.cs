@@ -64,9 +64,9 @@ namespace brameTro
                 if (System.IO.File.Exists(@".\brameTro.config"))
                 {
                     var lines = System.IO.File.ReadAllLines(@".\brameTro.config");
-                    cWINGAPSERVER = lines[1].ToString().Substring(7);
-                    cGCSDBLOCATION = lines[3].ToString().Substring(11);
-                    cRSERVER = lines[4].ToString().Substring(10);
+                    cWINGAPSERVER = lines[1].Substring(7);
+                    cGCSDBLOCATION = lines[3].Substring(11);
+                    cRSERVER = lines[4].Substring(10);
                 }
                 cDBNAME = cDB;
                 System.Diagnostics.Debug.WriteLine(cRSERVER);
@@ -283,13 +283,13 @@ namespace brameTro
                 if (System.IO.File.Exists(@".\brameTro.config"))
                 {
                     var lines = System.IO.File.ReadAllLines(@".\brameTro.config");
-                    cWINGAPSERVER = lines[1].ToString().Substring(7);
-                    cGCSDBLOCATION = lines[3].ToString().Substring(11);
-                    cRSERVER = lines[4].ToString().Substring(10);
+                    cWINGAPSERVER = lines[1].Substring(7);
+                    cGCSDBLOCATION = lines[3].Substring(11);
+                    cRSERVER = lines[4].Substring(10);
                     // Line index 5, after a 13-character prefix, names the database whose catalog
                     // lists the county reports. The list mode needs this sixth line; the
                     // single-report mode does not read it.
-                    cGATCSDBLOCATION = lines[5].ToString().Substring(13);
+                    cGATCSDBLOCATION = lines[5].Substring(13);
                 }
                 System.Diagnostics.Debug.WriteLine(cRSERVER);
                 if (cGCSDBLOCATION.Substring(cGCSDBLOCATION.Length - 5, 5) == "GATCS")
@@ -332,9 +332,9 @@ namespace brameTro
             if (System.IO.File.Exists(@".\brameTro.config"))
             {
                 var lines = System.IO.File.ReadAllLines(@".\brameTro.config");
-                cWINGAPSERVER = lines[1].ToString().Substring(7);
-                cUSER = lines[2].ToString().Substring(11);
-                cRSERVER = lines[4].ToString().Substring(10);
+                cWINGAPSERVER = lines[1].Substring(7);
+                cUSER = lines[2].Substring(11);
+                cRSERVER = lines[4].Substring(10);
             }
             this.reportViewer3.ProcessingMode = Microsoft.Reporting.WinForms.ProcessingMode.Remote;
             Microsoft.Reporting.WinForms.ServerReport serverReport = this.reportViewer3.ServerReport;
@@ -367,7 +367,7 @@ namespace brameTro
             if (System.IO.File.Exists(@".\brameTro.config"))
             {
                 var lines = System.IO.File.ReadAllLines(@".\brameTro.config");
-                cRSERVER = lines[4].ToString().Substring(10);
+                cRSERVER = lines[4].Substring(10);
             }
 
             // This turns the report server web service address into the web portal address, e.g.
