@@ -54,7 +54,6 @@ namespace brameTro
                 Cursor = Cursors.WaitCursor;
                 string cWINGAPSERVER="";
                 string cGCSDBLOCATION = "";
-                string cDBNAME = "";
                 string cRSERVER="";
                 // The config is read by fixed line position, with a fixed-length prefix cut from
                 // each line: line index 1 loses 7 characters, 3 loses 11 and 4 loses 10. A line
@@ -68,7 +67,6 @@ namespace brameTro
                     cGCSDBLOCATION = lines[3].Substring(11);
                     cRSERVER = lines[4].Substring(10);
                 }
-                cDBNAME = cDB;
                 System.Diagnostics.Debug.WriteLine(cRSERVER);
                 SqlConnection spdconnection1 = new SqlConnection();
                 spdconnection1.ConnectionString = cGCSDBLOCATION;
@@ -99,8 +97,7 @@ namespace brameTro
                 // The database name is put in brackets with every ] doubled, so a name containing
                 // ] stays one identifier. RECID is an int, so only digits reach the query text.
                 String cSQL = "SELECT * FROM [" + cDB.Replace("]", "]]") + "].dbo.RALVORIA_SSRS WHERE RECID=" + nRECID.ToString();
-                SqlCommand spdcommand1 = null;
-                spdcommand1 = new SqlCommand(cSQL, spdconnection1);
+                SqlCommand spdcommand1 = new SqlCommand(cSQL, spdconnection1);
                 SqlDataReader reader = spdcommand1.ExecuteReader();
                 try
                 {
@@ -165,7 +162,7 @@ namespace brameTro
                 cRS.Values.Add(cWINGAPSERVER);
                 Microsoft.Reporting.WinForms.ReportParameter cRD = new Microsoft.Reporting.WinForms.ReportParameter();
                 cRD.Name = "ReportDB";
-                cRD.Values.Add(cDBNAME);
+                cRD.Values.Add(cDB);
                 Microsoft.Reporting.WinForms.ReportParameter rp1 = new Microsoft.Reporting.WinForms.ReportParameter();
                 Microsoft.Reporting.WinForms.ReportParameter rp2 = new Microsoft.Reporting.WinForms.ReportParameter();
                 Microsoft.Reporting.WinForms.ReportParameter rp3 = new Microsoft.Reporting.WinForms.ReportParameter();
@@ -296,11 +293,10 @@ namespace brameTro
                 {
                     this.Text = "GATCS Reports";
                 }
-                String cSQL = "";
                 SqlConnection spdconnection = new SqlConnection();
                 spdconnection.ConnectionString = cGCSDBLOCATION;
                 spdconnection.Open();
-                cSQL = "SELECT NAME FROM [" + cGATCSDBLOCATION.Replace("]", "]]") + "]";
+                String cSQL = "SELECT NAME FROM [" + cGATCSDBLOCATION.Replace("]", "]]") + "]";
                 cSQL += ".dbo.CATALOG WHERE TYPE=2 AND PATH LIKE '/COUNTYREPORTS%' ORDER BY NAME ";
 
                 SqlDataAdapter adapter = new SqlDataAdapter(cSQL, spdconnection);
