@@ -275,7 +275,7 @@ namespace brameTro
                 string cGCSDBLOCATION = "";
                 string cWINGAPSERVER = "";
                 string cRSERVER = "";
-                string cGATCSDBLOCATION = "";
+                string cRSDBLOCATION = "";
 
                 if (System.IO.File.Exists(@".\brameTro.config"))
                 {
@@ -286,7 +286,7 @@ namespace brameTro
                     // Line index 5, after a 13-character prefix, names the database whose catalog
                     // lists the county reports. The list mode needs this sixth line; the
                     // single-report mode does not read it.
-                    cGATCSDBLOCATION = lines[5].Substring(13);
+                    cRSDBLOCATION = lines[5].Substring(13);
                 }
                 System.Diagnostics.Debug.WriteLine(cRSERVER);
                 if (cGCSDBLOCATION.Substring(cGCSDBLOCATION.Length - 5, 5) == "GATCS")
@@ -296,7 +296,7 @@ namespace brameTro
                 SqlConnection spdconnection = new SqlConnection();
                 spdconnection.ConnectionString = cGCSDBLOCATION;
                 spdconnection.Open();
-                String cSQL = "SELECT NAME FROM [" + cGATCSDBLOCATION.Replace("]", "]]") + "]";
+                String cSQL = "SELECT NAME FROM [" + cRSDBLOCATION.Replace("]", "]]") + "]";
                 cSQL += ".dbo.CATALOG WHERE TYPE=2 AND PATH LIKE '/COUNTYREPORTS%' ORDER BY NAME ";
 
                 SqlDataAdapter adapter = new SqlDataAdapter(cSQL, spdconnection);
