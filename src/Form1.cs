@@ -157,12 +157,12 @@ namespace brameTro
                     serverReport.ReportPath = "/WingapReports/" + cRNAME;
                 }
 
-                Microsoft.Reporting.WinForms.ReportParameter cRS = new Microsoft.Reporting.WinForms.ReportParameter();
-                cRS.Name = "ReportSvr";
-                cRS.Values.Add(cWINGAPSERVER);
-                Microsoft.Reporting.WinForms.ReportParameter cRD = new Microsoft.Reporting.WinForms.ReportParameter();
-                cRD.Name = "ReportDB";
-                cRD.Values.Add(cDB);
+                Microsoft.Reporting.WinForms.ReportParameter rpReportSvr = new Microsoft.Reporting.WinForms.ReportParameter();
+                rpReportSvr.Name = "ReportSvr";
+                rpReportSvr.Values.Add(cWINGAPSERVER);
+                Microsoft.Reporting.WinForms.ReportParameter rpReportDB = new Microsoft.Reporting.WinForms.ReportParameter();
+                rpReportDB.Name = "ReportDB";
+                rpReportDB.Values.Add(cDB);
                 Microsoft.Reporting.WinForms.ReportParameter rp1 = new Microsoft.Reporting.WinForms.ReportParameter();
                 Microsoft.Reporting.WinForms.ReportParameter rp2 = new Microsoft.Reporting.WinForms.ReportParameter();
                 Microsoft.Reporting.WinForms.ReportParameter rp3 = new Microsoft.Reporting.WinForms.ReportParameter();
@@ -225,8 +225,8 @@ namespace brameTro
                 }
                 // Parameters go to the server one call at a time: ReportSvr first, then ReportDB,
                 // then the named pairs in slot order 1 to 10.
-                reportViewer3.ServerReport.SetParameters(new Microsoft.Reporting.WinForms.ReportParameter[] { cRS});
-                reportViewer3.ServerReport.SetParameters(new Microsoft.Reporting.WinForms.ReportParameter[] { cRD});
+                reportViewer3.ServerReport.SetParameters(new Microsoft.Reporting.WinForms.ReportParameter[] { rpReportSvr});
+                reportViewer3.ServerReport.SetParameters(new Microsoft.Reporting.WinForms.ReportParameter[] { rpReportDB});
                 if (cFIELD1.Length > 0)
                 {
                     reportViewer3.ServerReport.SetParameters(new Microsoft.Reporting.WinForms.ReportParameter[] { rp1 });
